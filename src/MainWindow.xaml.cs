@@ -227,7 +227,7 @@ namespace Dranonix
         }
 
 
-        private static Settings LoadSettings()
+        internal static Settings LoadSettings()
         {
             string filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.json");
             if (File.Exists(filePath))
@@ -569,14 +569,14 @@ namespace Dranonix
         private void Button_Server2(object sender, RoutedEventArgs e)
         {
             Logger.LogInfo("User selected Server 2.");
-            File.WriteAllText(@"C:\Dranonix\server.txt", "2");
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.txt"), "2");
             MessageBox.Show("You have chosen Server 2.");
         }
 
         private void Button_Server3(object sender, RoutedEventArgs e)
         {
             Logger.LogInfo("User selected Server 3.");
-            File.WriteAllText(@"C:\Dranonix\server.txt", "3");
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.txt"), "3");
             MessageBox.Show("You have chosen Server 3.");
         }
 

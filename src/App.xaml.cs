@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Dranonix
+{
+    public partial class App : Application
+    {
+    }
+}

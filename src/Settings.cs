@@ -1,0 +1,7 @@
+namespace Dranonix
+{
+    public class Settings
+    {
+        public string VersionGame { get; set; }
+    }
+}
