@@ -81,21 +81,28 @@ namespace Dranonix
             Logger.LogInfo("Send request to get launcher version.");
             ServerOnlineAPI launcherOnlineAPI = new ServerOnlineAPI();
 
-            var launcherVersion = await launcherOnlineAPI.GetLauncherInfoAsync();
-
-            if (launcherVersion.Version == "1.0.0")
+            try
             {
-                Logger.LogInfo("Launcher version is up to date.");
-                return;
+                var launcherVersion = await launcherOnlineAPI.GetLauncherInfoAsync();
+
+                if (launcherVersion.Version == "1.0.0")
+                {
+                    Logger.LogInfo("Launcher version is up to date.");
+                    return;
+                }
+                else
+                {
+                    Logger.LogWarning("Launcher is outdated. Prompting user to update.");
+                    MessageBox.Show("У вас стара версія лаунчера, оновіть її.", "Автооновлення", MessageBoxButton.OK, MessageBoxImage.Information);
+
+                    ProcessStartInfo launcherProcess = new ProcessStartInfo("https://portal.example/launcher-setup.exe") { UseShellExecute = true };
+                    Process.Start(launcherProcess);
+                    Application.Current.Shutdown();
+                }
             }
-            else
+            catch (Exception ex)
             {
-                Logger.LogWarning("Launcher is outdated. Prompting user to update.");
-                MessageBox.Show("У вас стара версія лаунчера, оновіть її.", "Автооновлення", MessageBoxButton.OK, MessageBoxImage.Information);
-
-                ProcessStartInfo launcherProcess = new ProcessStartInfo("https://portal.example/launcher-setup.exe") { UseShellExecute = true };
-                Process.Start(launcherProcess);
-                Application.Current.Shutdown();
+                Logger.LogError("Error while checking launcher version: " + ex.Message);
             }
         }
 
@@ -119,7 +126,7 @@ namespace Dranonix
         private async Task<bool> CheckForUpdatesAsync()
         {
             Logger.LogInfo("Checking for game updates...");
-            string updateUrl = "http://cdn.portal.example/game_update.zip";
+            string updateUrl = "https://cdn.portal.example/game_update.zip";
             string downloadedFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "downloaded", "game_update.zip");
             string tempFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "downloaded", "temp.zip");
 
@@ -142,7 +149,7 @@ namespace Dranonix
                 Logger.LogInfo("Server version: " + serverVersion);
 
                 // Compare versions
-                if (string.Compare(serverVersion, localVersion) > 0)
+                if (Version.Parse(serverVersion) > Version.Parse(localVersion))
                 {
                     Logger.LogInfo("New game update is available.");
                     HttpWebRequest headRequest = (HttpWebRequest)WebRequest.Create(updateUrl);
@@ -307,7 +314,7 @@ namespace Dranonix
             }
 
             string inputfilepath = Path.Combine(downloadFolder, "game.zip");
-            string downloadUrl = "http://cdn.portal.example/game.zip";
+            string downloadUrl = "https://cdn.portal.example/game.zip";
 
             try
             {
@@ -315,7 +322,8 @@ namespace Dranonix
                 sizeRequest.Method = "HEAD";
                 var sizeResponse = (HttpWebResponse)await sizeRequest.GetResponseAsync();
 
-                fileSizeInMB = Convert.ToDouble(sizeResponse.ContentLength) / 1048576.0;
+                long fileSize = sizeResponse.ContentLength;
+                fileSizeInMB = Convert.ToDouble(fileSize) / 1048576.0;
                 sizeResponse.Close();
 
                 download.IsEnabled = false;
@@ -325,7 +333,7 @@ namespace Dranonix
 
                 using (var outputFileStream = new FileStream(inputfilepath, FileMode.Create))
                 {
-                    while (bytesDownloaded < sizeResponse.ContentLength)
+                    while (bytesDownloaded < fileSize)
                     {
                         int bytesRead = 0;
                         HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(downloadUrl);
@@ -341,7 +349,7 @@ namespace Dranonix
                                 await outputFileStream.WriteAsync(buffer, 0, bytesRead);
                                 bytesDownloaded += bytesRead;
 
-                                double percentage = Math.Round((double)bytesDownloaded * 100 / sizeResponse.ContentLength);
+                                double percentage = Math.Round((double)bytesDownloaded * 100 / fileSize);
 
                                 this.Dispatcher.Invoke(() =>
                                 {
@@ -371,6 +379,7 @@ namespace Dranonix
             {
                 Logger.LogError("Error during download: " + ex.Message);
                 MessageBox.Show("An error occurred while downloading the file: " + ex.Message);
+                download.IsEnabled = true;
             }
         }
 
@@ -534,7 +543,7 @@ namespace Dranonix
                 try
                 {
                     Logger.LogInfo("Starting the game.");
-                    Process.Start(Path.Combine(inputfilepath, "Dranonix.lnk"), Path.Combine(inputfilepath, "gta_sa.exe") + $" -c -h {setIP} -p 22003");
+                    Process.Start(new ProcessStartInfo(Path.Combine(inputfilepath, "Dranonix.lnk"), Path.Combine(inputfilepath, "gta_sa.exe") + $" -c -h {setIP} -p 22003") { UseShellExecute = true });
                 }
                 catch (Exception ex)
                 {
