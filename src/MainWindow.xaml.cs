@@ -47,7 +47,6 @@ namespace Dranonix
                 play.Visibility = Visibility.Hidden;
 
                 string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                string gameDirectory = Path.Combine(baseDirectory, "game"); // Директорія з грою
                 string downloadedFilePath = Path.Combine(baseDirectory, "downloaded", "game.zip");
                 
                 if (!File.Exists(downloadedFilePath))
@@ -159,12 +158,6 @@ namespace Dranonix
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
                             long serverFileSize = response.ContentLength;
-                            long localFileSize = 0;
-
-                            if (File.Exists(downloadedFilePath))
-                            {
-                                localFileSize = new FileInfo(downloadedFilePath).Length;
-                            }
 
                             using (WebClient client = new WebClient())
                             {
@@ -339,9 +332,7 @@ namespace Dranonix
                         HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(downloadUrl);
                         webRequest.Method = "GET";
                         webRequest.AddRange(bytesDownloaded, (bytesDownloaded + chunkSize) - 1);
-                        var response = await webRequest.GetResponseAsync();
-
-                        using (var downloadResponse = (HttpWebResponse)response)
+                        using (var downloadResponse = await webRequest.GetResponseAsync())
                         using (var responseStream = downloadResponse.GetResponseStream())
                         {
                             while ((bytesRead = await responseStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
