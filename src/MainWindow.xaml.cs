@@ -82,9 +82,9 @@ namespace Dranonix
 
             try
             {
-                var launcherVersion = await launcherOnlineAPI.GetLauncherInfoAsync();
+                var launcherInfo = await launcherOnlineAPI.GetLauncherInfoAsync();
 
-                if (launcherVersion.Version == "1.0.0")
+                if (launcherInfo.Version == "1.0.0")
                 {
                     Logger.LogInfo("Launcher version is up to date.");
                     return;
@@ -306,7 +306,7 @@ namespace Dranonix
                 Directory.CreateDirectory(downloadFolder);
             }
 
-            string inputfilepath = Path.Combine(downloadFolder, "game.zip");
+            string archivePath = Path.Combine(downloadFolder, "game.zip");
             string downloadUrl = "https://cdn.portal.example/game.zip";
 
             try
@@ -324,7 +324,7 @@ namespace Dranonix
                 int chunkSize = 1024 * 1024;
                 byte[] buffer = new byte[chunkSize];
 
-                using (var outputFileStream = new FileStream(inputfilepath, FileMode.Create))
+                using (var outputFileStream = new FileStream(archivePath, FileMode.Create))
                 {
                     while (bytesDownloaded < fileSize)
                     {
@@ -363,7 +363,7 @@ namespace Dranonix
 
                 await Task.Run(() =>
                 {
-                    UnzipFile(inputfilepath, folderGame);
+                    UnzipFile(archivePath, folderGame);
                 });
             }
             catch (Exception ex)
@@ -491,13 +491,13 @@ namespace Dranonix
                 });
             }
             string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            string inputfilepath = Path.Combine(baseDirectory, "game");
+            string gameDirectory = Path.Combine(baseDirectory, "game");
 
             if (File.Exists(Path.Combine(baseDirectory, "game", "Dranonix.lnk")))
             {
                 try
                 {
-                    string batGamePath = inputfilepath.Replace("%", "%%");
+                    string batGamePath = gameDirectory.Replace("%", "%%");
                     using (StreamWriter outputFile = File.CreateText(baseDirectory + "\\MTAInstall.bat"))
                     {
                         if (IsAdministrator())
@@ -528,13 +528,13 @@ namespace Dranonix
                 } catch (Exception ex)
                 {
                     Logger.LogError("Error during MTA configuration: " + ex.Message);
-                    MessageBox.Show("Нам не вдалося здійснити первинні налаштування МТА.:\n\nЯкщо під час запуску, гра запросить обрати шлях, вкажіть шлях до папки \"game\" яка знаходиться в папці з лаунчером::\n\n" + inputfilepath);
+                    MessageBox.Show("Нам не вдалося здійснити первинні налаштування МТА.:\n\nЯкщо під час запуску, гра запросить обрати шлях, вкажіть шлях до папки \"game\" яка знаходиться в папці з лаунчером::\n\n" + gameDirectory);
                 }
                 string setIP = "203.0.113.10";
                 try
                 {
                     Logger.LogInfo("Starting the game.");
-                    Process.Start(new ProcessStartInfo(Path.Combine(inputfilepath, "Dranonix.lnk"), Path.Combine(inputfilepath, "gta_sa.exe") + $" -c -h {setIP} -p 22003") { UseShellExecute = true });
+                    Process.Start(new ProcessStartInfo(Path.Combine(gameDirectory, "Dranonix.lnk"), Path.Combine(gameDirectory, "gta_sa.exe") + $" -c -h {setIP} -p 22003") { UseShellExecute = true });
                 }
                 catch (Exception ex)
                 {
